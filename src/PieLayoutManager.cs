@@ -131,10 +131,10 @@ namespace Charts
                     this.pieChart.Children.Add(segment.MediaElement);
                 }
 
-                // When MediaElement is set, Foreground must be a VideoBrush, because the cast
+                // When MediaElement is set, Foreground must be a VisualBrush, because the cast
                 // gives null for any other brush.
-                var videoBrush = segment.Foreground as VideoBrush;
-                videoBrush.SetSource(segment.MediaElement);
+                var videoBrush = segment.Foreground as VisualBrush;
+                videoBrush.Visual = segment.MediaElement;
                 segmentPath.Fill = videoBrush;
             }
             else
