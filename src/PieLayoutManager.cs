@@ -158,8 +158,10 @@ namespace Charts
 
             var midRad = GetCircumferencePoint(midAngle, this.pieChart.LabelLocation == Location.Inside ? radInner : radOuter);
 
-            segmentLabel.SetValue(Canvas.LeftProperty, midRad.X - (segmentLabel.ActualWidth / 2));
-            segmentLabel.SetValue(Canvas.TopProperty, midRad.Y - (segmentLabel.ActualHeight / 2));
+            // The new label has no ActualWidth or ActualHeight yet: measure it to center it.
+            segmentLabel.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
+            segmentLabel.SetValue(Canvas.LeftProperty, midRad.X - (segmentLabel.DesiredSize.Width / 2));
+            segmentLabel.SetValue(Canvas.TopProperty, midRad.Y - (segmentLabel.DesiredSize.Height / 2));
             
             segmentPath.MouseEnter += OnSegmentMouseEnter;
 
