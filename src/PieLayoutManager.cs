@@ -119,11 +119,9 @@ namespace Charts
 
             if (segment.MediaElement != null)
             {
-                segment.MediaElement.MediaEnded += (d, e) =>
-                    {
-                        segment.MediaElement.Position = TimeSpan.Zero;
-                        segment.MediaElement.Play();
-                    };
+                // Each layout runs this again: the handler is removed first, so it stays on once.
+                segment.MediaElement.MediaEnded -= OnMediaEnded;
+                segment.MediaElement.MediaEnded += OnMediaEnded;
 
                 // A MediaElement shared by several segments is added to Children only once.
                 if (!this.pieChart.Children.Contains(segment.MediaElement))
@@ -232,6 +230,13 @@ namespace Charts
 
                 storyboard.Begin();
             }
+        }
+
+        private static void OnMediaEnded(object d, RoutedEventArgs e)
+        {
+            var mediaElement = (MediaElement)d;
+            mediaElement.Position = TimeSpan.Zero;
+            mediaElement.Play();
         }
 
         private Point GetCircumferencePoint(double angle, double radius)
