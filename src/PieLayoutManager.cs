@@ -168,7 +168,7 @@ namespace Charts
 
             // This captures the segment, its path, its label and midAngle, so each slice pulls out
             // along its own middle.
-            void OnSegmentMouseEnter(object d, MouseEventArgs e)
+            void OnSegmentMouseEnter(object sender, MouseEventArgs e)
             {
                 // The guard blocks a second pull-out until the running storyboard completes.
                 if (segment.IsAnimating) return;
@@ -226,15 +226,15 @@ namespace Charts
                 Storyboard.SetTargetProperty(animationX, new PropertyPath("(TranslateTransform.X)"));
                 Storyboard.SetTargetProperty(animationY, new PropertyPath("(TranslateTransform.Y)"));
                 // Clearing the flag here lets the next pointer entry animate again.
-                storyboard.Completed += (object y, EventArgs aa) => { segment.IsAnimating = false; };
+                storyboard.Completed += (_, _) => { segment.IsAnimating = false; };
 
                 storyboard.Begin();
             }
         }
 
-        private static void OnMediaEnded(object d, RoutedEventArgs e)
+        private static void OnMediaEnded(object sender, RoutedEventArgs e)
         {
-            var mediaElement = (MediaElement)d;
+            var mediaElement = (MediaElement)sender;
             mediaElement.Position = TimeSpan.Zero;
             mediaElement.Play();
         }
