@@ -241,8 +241,8 @@ namespace Charts
 
         private Point GetCircumferencePoint(double angle, double radius)
         {
-            // Converts degrees to radians (π/180).
-            var theta = 0.017453292519943295 * angle;
+            // Converts degrees to radians.
+            var theta = (Math.PI / 180) * angle;
 
             var x = this.pieChart.Center.X + (radius * Math.Cos(theta));
             var y = this.pieChart.Center.Y + (radius * Math.Sin(theta));
