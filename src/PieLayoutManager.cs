@@ -141,12 +141,13 @@ namespace Charts
             }
 
             // At most two decimals: 33.333 becomes "33.33%".
-            var value = string.Format("{0:0.##}%", segment.Percentage);
-            var fontSize = this.pieChart.FontSize;
-            var visibility = this.pieChart.LabelVisibility;
-            var foreground = this.pieChart.LabelStroke;
-
-            var segmentLabel = new TextBlock { Text = value, FontSize = fontSize, Visibility = visibility, Foreground = foreground };
+            var segmentLabel = new TextBlock
+                                   {
+                                       Text = string.Format("{0:0.##}%", segment.Percentage),
+                                       FontSize = this.pieChart.FontSize,
+                                       Visibility = this.pieChart.LabelVisibility,
+                                       Foreground = this.pieChart.LabelStroke
+                                   };
 
             var midAngle = startAngle + ((endAngle - startAngle) / 2);
 
